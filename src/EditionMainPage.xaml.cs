@@ -156,9 +156,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                                 string samplesQuery = $"[?(@.Edition=='{smEd.ToString()}')].Samples";
                                 JArray JAtoks = GlobalVariables.Samples;
                                 // When the edition has no Samples token, SelectToken returns null
-                                // and OrderBy throws inside this task. Task.WaitAll at line 323
-                                // then rethrows it.
-                                IOrderedEnumerable<JToken> samplesToken = JAtoks?.SelectToken(samplesQuery).OrderBy(o => o["SampleName"]);
+                                // and samplesToken stays null, so the edition gets no buttons.
+                                IOrderedEnumerable<JToken> samplesToken = JAtoks?.SelectToken(samplesQuery)?.OrderBy(o => o["SampleName"]);
                                 if (samplesToken != null)
                                 {
                                     List<Button> btns = new List<Button>();
@@ -342,10 +341,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
             Task.Factory.StartNew(() =>
             {
                 // Buttons are added at Background priority so that the spinner shown by
-                // EdBtn_Click can render first. The ContinueWith that follows runs once the item
-                // is queued, not once it has run, so it relies on dispatcher ordering to select
-                // the first sample after the buttons are in place.
-                Dispatcher.BeginInvoke(DispatcherPriority.Background,new Action(()=>
+                // EdBtn_Click can render first. Invoke waits until the item has run, so the
+                // ContinueWith that follows selects the first sample after the buttons are in place.
+                Dispatcher.Invoke(DispatcherPriority.Background,new Action(()=>
                 {
                     foreach (Button newbtn in samples)
                     {
@@ -502,7 +500,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                     // trimming, so the same text is not shown twice.
                     readmeTxtBlk.Visibility = (readmeHeader1TxtBlk.Text.Trim() == readmeTxtBlk.Text.Trim())?Visibility.Hidden:Visibility.Visible;
                 }
-                catch { }
+                catch { readmeTxtBlk.Text = ""; }
             }
             LaunchPanel.Visibility = Visibility.Visible;
         }
@@ -583,7 +581,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                     readmeTxtBlk.Text = GetSampleDetails(File.ReadAllLines(sampleToken["ReadMe"].ToString()));
                     readmeTxtBlk.Visibility = (readmeHeader1TxtBlk.Text.Trim() == readmeTxtBlk.Text.Trim()) ? Visibility.Hidden : Visibility.Visible;
                 }
-                catch { }
+                catch { readmeTxtBlk.Text = ""; }
 
             }
             LaunchPanel.Visibility = Visibility.Visible;
@@ -599,10 +597,12 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                     // The search is run at Background priority on the dispatcher, so typing stays
                     // responsive and the spinner shows first.
                     string searchBxtxt = ((TextBox)sender).Text.Trim();
-                    if (_currentEdButtons == null)
+                    if (_currentEdButtons == null || _currentEdButtons.Count == 0)
                     {
-                        // The snapshot is taken on the first search after each edition switch.
-                        // Later searches always filter this full list, not the narrowed grid.
+                        // The snapshot is taken on the first search after each edition switch,
+                        // and taken again while it is empty: the search that the switch fires
+                        // can run before the edition's buttons are added. Later searches always
+                        // filter this full list, not the narrowed grid.
                         _currentEdButtons = samplesListGrid?.Children.OfType<Button>()?.ToList();
                     }
                     if (searchBxtxt != "Search Samples" && !string.IsNullOrEmpty(searchBxtxt))
@@ -838,10 +838,13 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                         }
                         else
                         {
-                            // This assumes the SDIR key is present. The caption is LaunchSTxt when
-                            // neither the C# nor the JS file exists on disk, even if SDIR is
-                            // absent, and in that case tag["SDIR"] is null.
-                            System.Diagnostics.Process.Start(tag["SDIR"].ToString());
+                            // The caption is LaunchSTxt when neither the C# nor the JS file
+                            // exists on disk, even if SDIR is absent; then there is nothing to open.
+                            string sdir = tag["SDIR"]?.ToString();
+                            if (!string.IsNullOrEmpty(sdir))
+                            {
+                                System.Diagnostics.Process.Start(sdir);
+                            }
                         }
                     }
                 }
