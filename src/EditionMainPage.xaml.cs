@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -35,8 +34,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
         {
             InitializeComponent();
 
-            System.Drawing.Image result = Properties.Resources.spinner;
-            progControl.AnimatedBitmap = (Bitmap)result;
+            progControl.AnimatedBitmap = Properties.Resources.spinner;
 
             Loaded += EditionMainPage_Loaded;
         }
@@ -76,7 +74,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                     Task.Factory.StartNew(()=>
                     {
                         // The bundled 7za tool is written to %TEMP%\7zp.exe on every load.
-                        string zipperloc = Path.Combine(Path.Combine(Environment.GetEnvironmentVariable("temp"), "7zp.exe" ));
+                        string zipperloc = Path.Combine(Environment.GetEnvironmentVariable("temp"), "7zp.exe");
                         ResourceOps.WriteResourceToLocation(Properties.Resources._7za,zipperloc);
                     })
                 }.ToArray());
@@ -154,10 +152,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                             editionTasks.Add(Task.Factory.StartNew(() =>
                             {
                                 string samplesQuery = $"[?(@.Edition=='{smEd.ToString()}')].Samples";
-                                JArray JAtoks = GlobalVariables.Samples;
                                 // When the edition has no Samples token, SelectToken returns null
                                 // and samplesToken stays null, so the edition gets no buttons.
-                                IOrderedEnumerable<JToken> samplesToken = JAtoks?.SelectToken(samplesQuery)?.OrderBy(o => o["SampleName"]);
+                                IOrderedEnumerable<JToken> samplesToken = GlobalVariables.Samples?.SelectToken(samplesQuery)?.OrderBy(o => o["SampleName"]);
                                 if (samplesToken != null)
                                 {
                                     List<Button> btns = new List<Button>();
@@ -472,7 +469,6 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                 LvBtn.Content = (!string.IsNullOrEmpty(vbs) && File.Exists(vbs)) ? ResourceOps.GetString("LaunchVTxt") : (!string.IsNullOrEmpty(tss) && File.Exists(tss)) ? ResourceOps.GetString("LaunchTTxt") : ResourceOps.GetString("LaunchVTxt");
 
                 int hei, wdt;
-                hei = wdt = 0;
 
                 ImageBtn.Background = null;
                 if (sampleToken["PreviewImage"]!=null)
@@ -508,7 +504,6 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
         private void Btn_Click(object sender, RoutedEventArgs e)
         {
             JObject btnTag = ((JObject)((Button)sender).Tag);
-            bool showSearchResults = Convert.ToBoolean(btnTag.Value<JToken>("IsSearchResult"));
             bool clkd = Convert.ToBoolean(btnTag.Value<JToken>("Clicked"));
             string sampleName = ((Button)sender).Content.ToString().Replace("‑","-");
             string curEdition = "";
@@ -556,7 +551,6 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                 LvBtn.Content = (!string.IsNullOrEmpty(vbs) && File.Exists(vbs)) ? ResourceOps.GetString("LaunchVTxt") : (!string.IsNullOrEmpty(tss) && File.Exists(tss)) ? ResourceOps.GetString("LaunchTTxt") : ResourceOps.GetString("LaunchVTxt");
 
                 int hei, wdt;
-                hei = wdt = 0;
 
                 ImageBtn.Background = null;
                 if (sampleToken["PreviewImage"] != null)
@@ -613,7 +607,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                             JObject btnJ = ((JObject)btn.Tag);
                             // The search is a case-insensitive substring match on the cached
                             // readme text; sample names are not searched.
-                            if ((btnJ["ReadmeTxt"]?.ToString() ?? "").ToLower().ToLower().Contains(searchBxtxt.ToLower()))
+                            if ((btnJ["ReadmeTxt"]?.ToString() ?? "").ToLower().Contains(searchBxtxt.ToLower()))
                             {
                                 btn.Style = ResourceOps.GetStyle("sampleBtnStyle");
                                 tmpbtnsCollection.Add(btn);
@@ -954,9 +948,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
         private void multiLaunchbtn_Click(object sender, RoutedEventArgs e)
         {
 
-            // Where() never returns null, so the null-coalescing and the check that follows have
-            // no effect. Each ticked file is launched in turn.
-            var chkboxes = mulsolGrid.Children.OfType<CheckBox>()?.Where(c => c.IsChecked == true)??null;
+            // Each ticked file is launched in turn.
+            var chkboxes = mulsolGrid.Children.OfType<CheckBox>().Where(c => c.IsChecked == true);
             if (chkboxes != null)
             {
                 foreach (CheckBox c in chkboxes)
