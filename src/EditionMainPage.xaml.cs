@@ -107,8 +107,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                             }
                         }
                     }
-                    // The editions are sorted by ordinal-insensitive default string order. The
-                    // first one becomes the preselected tab at line 339.
+                    // The editions are sorted in the default, culture-sensitive string order. The
+                    // first one becomes the preselected tab in the continuation below.
                     _allEditions = _allEditions.OrderBy(o => o).ToList();
 
                     List<Task> editionTasks = new List<Task>();
@@ -179,7 +179,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                                                 try
                                                 {
                                                     // The readme text is cached in the Tag so that
-                                                    // searching (line 666) only reads memory and never
+                                                    // searchBx_TextChanged only reads memory and never
                                                     // touches the disk. Readmes that can't be read are
                                                     // left out and never match a search.
                                                     btnContent.Add("ReadmeTxt", File.ReadAllText(readmefile, Encoding.UTF8));
@@ -770,9 +770,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                     // selected, so the launch handlers look it up here.
                     if (Convert.ToBoolean(tag["Clicked"]))
                     {
-                        // The caption that line 539 chose decides the action. LaunchCTxt opens the
-                        // C# file, any other caption opens the JS file, and LaunchSTxt opens the
-                        // sample folder instead.
+                        // The caption that Btn_MouseEnter or Btn_Click chose decides the action.
+                        // LaunchCTxt opens the C# file, any other caption opens the JS file, and
+                        // LaunchSTxt opens the sample folder instead.
                         if (btnContent.ToString() != ResourceOps.GetString("LaunchSTxt"))
                         {
                             string solution = (btnContent.ToString() == ResourceOps.GetString("LaunchCTxt")) ? tag["CSSOL"]?.ToString() : tag["JSSOL"]?.ToString();
@@ -878,9 +878,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
 
                     if (Convert.ToBoolean(tag["Clicked"]))
                     {
-                        // Any caption other than LaunchVTxt means the TS solution. Line 540 falls
-                        // back to LaunchVTxt when neither file exists, so that case looks for
-                        // VBSOL.
+                        // Any caption other than LaunchVTxt means the TS solution. Btn_MouseEnter
+                        // and Btn_Click fall back to LaunchVTxt when neither file exists, so that
+                        // case looks for VBSOL.
                         string solution = (btnContent.ToString() == ResourceOps.GetString("LaunchVTxt")) ? tag["VBSOL"]?.ToString() : tag["TSSOL"]?.ToString();
                         if (!string.IsNullOrEmpty(solution))
                         {
@@ -980,8 +980,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                     for (int i = 4; i < readmeTxt.Length; i++)
                     {
                         // The ASCII hyphen is replaced with a non-breaking hyphen (U+2011) so that
-                        // TextWrapping doesn't break lines at hyphens. Lines 522 and 576 turn it
-                        // back before querying JSON.
+                        // TextWrapping doesn't break lines at hyphens. Btn_MouseEnter and
+                        // Btn_Click turn sample names back before querying JSON.
                         txt += (string.IsNullOrEmpty(txt)) ? readmeTxt[i].Replace("-","‑").Trim() : Environment.NewLine + readmeTxt[i].Replace("-", "‑").Trim();
                     }
                 }
@@ -1077,8 +1077,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
 
 
             string slnversion = "";
-            // The keys are the Visual Studio versions that line 1113 derives from the solution
-            // header. Only versions with a non-empty install path are added.
+            // The keys are the Visual Studio versions that the parse below derives from the
+            // solution header. Only versions with a non-empty install path are added.
             Dictionary<int, string> devenvs = new Dictionary<int, string>();
             if (!string.IsNullOrEmpty(vs2010Path))
             {
